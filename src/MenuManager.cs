@@ -171,6 +171,7 @@ public class MenuManager : MonoBehaviour
             OpenMenu(Menu_LoginPlayer);
         }
 
+        StartTipSystem();
 
     }
 

@@ -87,6 +87,7 @@ public class PauseMenuManager : MonoBehaviour
 
     public void SaveGame()
     {
+        PlayerPrefs.Save();
         Debug.Log("Oyun kaydedildi.");
     }
 

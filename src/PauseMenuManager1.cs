@@ -97,6 +97,7 @@ public class PauseMenuManager1 : MonoBehaviour
 
     public void SaveGame()
     {
+        PlayerPrefs.Save();
         Debug.Log("Oyun kaydedildi.");
     }
 

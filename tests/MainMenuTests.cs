@@ -44,4 +44,14 @@ public class MainMenuTests
         Assert.DoesNotContain("Menu_LandingPage", shows[4]);
         Assert.Contains("\"LOGGED_IN\": 1", File.ReadAllText(prefs));
     }
+
+    [Fact]
+    public void TipsShowOnTheMainMenuEveryInterval()
+    {
+        string[] shows = Run.Shows(Run.Example(Run.Prefs("{\"ints\":{\"LOGGED_IN\":1}}"), "MainMenu",
+            "wait 44", "show", "wait 1.5", "show", "wait 45", "show"));
+        Assert.DoesNotContain("İpucu", shows[0]);
+        Assert.Contains("İpucu: Deneyler menüsünden", shows[1]);
+        Assert.Contains("İpucu: Görev menüsünden", shows[2]);
+    }
 }

@@ -18,7 +18,7 @@ public static class Run
         return path;
     }
 
-    public static string Example(string prefs, string scene, params string[] commands)
+    public static Process Start(string prefs, string scene)
     {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Example.dll")}\" {scene}")
         {
@@ -26,11 +26,29 @@ public static class Run
             RedirectStandardOutput = true,
         };
         start.Environment["PLAYERPREFS_FILE"] = prefs;
-        using Process process = Process.Start(start);
+        return Process.Start(start);
+    }
+
+    public static string Example(string prefs, string scene, params string[] commands)
+    {
+        using Process process = Start(prefs, scene);
         process.StandardInput.Write(string.Join("\n", commands) + "\n");
         process.StandardInput.Close();
         string output = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
+        return output;
+    }
+
+    // Çalışan örneğe komut yazar, bir sonraki "show" bloğunun sonuna kadar okur
+    public static string Send(Process process, params string[] commands)
+    {
+        process.StandardInput.Write(string.Join("\n", commands) + "\nshow\n");
+        process.StandardInput.Flush();
+        string output = "";
+        string line;
+        while ((line = process.StandardOutput.ReadLine()) != null && !(output += line + "\n").Contains("\nscene "))
+        {
+        }
         return output;
     }
 
