@@ -95,7 +95,8 @@ static void Show()
         + $" | quality {QualitySettings.GetQualityLevel()} | fps {Application.targetFrameRate} | volume {AudioListener.volume}";
     Player player = Object.FindObjectOfType<Player>();
     if (player != null)
-        state += $" | player {player.transform.position} height {player.GetComponent<CharacterController>().height:F2} look {Camera.main.transform.forward}";
+        state += $" | player {player.transform.position} height {player.GetComponent<CharacterController>().height:F2}"
+            + $" camera {Camera.main.transform.position} look {Camera.main.transform.forward}";
     Console.WriteLine(state);
 }
 

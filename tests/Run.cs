@@ -10,6 +10,8 @@ using Xunit;
 // Örneği bir kullanıcı gibi başlatır: komutları standart girdiye yazar, çıktıyı okur
 public static class Run
 {
+    public const string LoggedIn = """{"ints":{"LOGGED_IN":1},"strings":{"USER_USERNAME":"ali"}}""";
+
     // Her testin kendi PlayerPrefs dosyası; içerik verilirse önceden yazılır
     public static string Prefs(string json = null)
     {
@@ -51,6 +53,8 @@ public static class Run
         }
         return output;
     }
+
+    public static int Sounds(string block) => Regex.Matches(block, "sound buttonClickClip").Count;
 
     // Çıktı, her "show" komutunun durum satırında biten bloklara bölünür
     public static string[] Shows(string output)
