@@ -164,11 +164,9 @@ static bool Under(GameObject go, GameObject scope)
     return false;
 }
 
-static TMP_Text NameText(GameObject parent)
+static void NameText(GameObject parent)
 {
-    TMP_Text text = Add<TextMeshProUGUI>("Name", parent);
-    text.gameObject.tag = "Name";
-    return text;
+    Add<TextMeshProUGUI>("Name", parent).gameObject.tag = "Name";
 }
 
 static TMP_Dropdown Dropdown(string name, GameObject parent, params string[] options)

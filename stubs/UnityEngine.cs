@@ -487,8 +487,7 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None,
-        Locked,
-        Confined
+        Locked
     }
 
     public static class Cursor
@@ -556,7 +555,7 @@ namespace UnityEngine
             {
                 case "Mouse X": return mouse.x;
                 case "Mouse Y": return mouse.y;
-                default: return GetAxisRaw(axisName);
+                default: return 0f;
             }
         }
 
