@@ -79,6 +79,8 @@ public class QuestPageManager : MonoBehaviour
 
     void ShowQuestCompletedNotification(QuestData quest)
     {
+        if (SettingsManager.Instance != null && !SettingsManager.Instance.AreQuestNotificationsEnabled()) return;
+
         if (menuNotifying != null && notificationText != null)
         {
             menuNotifying.SetActive(true);

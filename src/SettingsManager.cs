@@ -591,6 +591,7 @@ public class SettingsManager : MonoBehaviour
 
     public void CancelKeyAssignment()
     {
+        StopAllCoroutines();
         currentKeyToChange = "";
         if (keyAssignmentPanel != null)
         {

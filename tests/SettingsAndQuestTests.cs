@@ -84,7 +84,7 @@ public class SettingsAndQuestTests
         string prefs = Run.Prefs(Run.LoggedIn);
         string[] shows = InSettings(prefs, "click systemNotificationsButton", "click tipNotificationsButton",
             "click questNotificationsButton", "show", "click CloseOpenSettings", "click OpenMultiplayer", "show",
-            "click BackToMainMenu", "wait 42.5", "show");
+            "click BackToMainMenu", "wait 42.5", "show", "click OpenQuests", "wait 1.1", "show");
         string stored = File.ReadAllText(prefs);
         foreach (string type in new[] { "system", "tip", "quest" })
         {
@@ -93,18 +93,21 @@ public class SettingsAndQuestTests
         }
         Assert.DoesNotContain("Menu_Notification", shows[1]);
         Assert.DoesNotContain("Menu_Notification", shows[2]);
+        Assert.DoesNotContain("Görev Tamamlandı!", shows[3]);
     }
 
     [Fact]
     public void KeyAssignmentBindsTheNextKeyOrIsCancelled()
     {
         string[] shows = InSettings(Run.Prefs(Run.LoggedIn), "click StartKeyAssignment Jump", "show", "key J", "wait 0.1", "show",
-            "click StartKeyAssignment Crouch", "click CancelKeyAssignment", "show");
+            "click StartKeyAssignment Crouch", "click CancelKeyAssignment", "show", "key K", "click StartKeyAssignment Crouch",
+            "key K", "show");
         Assert.Contains("keyAssignmentInfoText \"Zıpla için yeni tuşa basın...\"", shows[0]);
         Assert.Contains("jumpKeyText [J]", shows[1]);
         Assert.DoesNotContain("keyAssignmentPanel", shows[1]);
         Assert.DoesNotContain("keyAssignmentPanel", shows[2]);
         Assert.Contains("crouchKeyText [LeftControl]", shows[2]);
+        Assert.Contains("crouchKeyText [K]", shows[3]);
     }
 
     [Fact]
