@@ -63,6 +63,7 @@ public class AdvancedPlayerController : MonoBehaviour
 
     void Update()
     {
+        if (Time.timeScale == 0f) return; // Oyun duraklatıldıysa girdi alma
         HandleMouseLook();
         HandleMovement();
         HandleCrouch();
@@ -124,7 +125,7 @@ public class AdvancedPlayerController : MonoBehaviour
         Vector3 move = transform.forward * currentDir.y + transform.right * currentDir.x;
         
         // Hareket Uygula
-        controller.Move(move * currentSpeed * Time.deltaTime);
+        controller.Move(move * currentSpeed * (isGrounded ? 1f : airControl) * Time.deltaTime);
 
         // Zıplama (eğilirken zıplanmaz)
         if (Input.GetButtonDown("Jump") && isGrounded && !isCrouching)

@@ -64,6 +64,7 @@ public class Player : MonoBehaviour
 
     void Update()
     {
+        if (Time.timeScale == 0f) return; // Oyun duraklatıldıysa girdi alma
         HandleMouseLook();
         HandleMovement();
         HandleCrouch();
@@ -117,7 +118,7 @@ public class Player : MonoBehaviour
 
         Vector3 move = transform.forward * currentDir.y + transform.right * currentDir.x;
 
-        controller.Move(move * currentSpeed * Time.deltaTime);
+        controller.Move(move * currentSpeed * (isGroundedNow ? 1f : airControl) * Time.deltaTime);
 
         if (Input.GetButtonDown("Jump") && isGroundedNow && !isCrouching)
         {

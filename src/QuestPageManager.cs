@@ -51,10 +51,7 @@ public class QuestPageManager : MonoBehaviour
 
     void Update()
     {
-        // Oyun süresini kaydet
-        float currentTime = PlayerPrefs.GetFloat(PREF_TOTAL_PLAY_TIME, 0f);
-        PlayerPrefs.SetFloat(PREF_TOTAL_PLAY_TIME, currentTime + Time.deltaTime);
-
+        // Oyun süresi SettingsManager'da sayılır, sayfa kapalıyken de
         refreshTimer += Time.deltaTime;
         if (refreshTimer >= refreshInterval)
         {

@@ -169,6 +169,12 @@ public class SettingsManager : MonoBehaviour
         LoadAllSettings();
     }
 
+    private void Update()
+    {
+        // Oyun süresini kaydet (bu nesne sahne değişince de yaşar)
+        PlayerPrefs.SetFloat("TOTAL_PLAY_TIME", PlayerPrefs.GetFloat("TOTAL_PLAY_TIME", 0f) + Time.deltaTime);
+    }
+
     private void InitializeGraphicsSettings()
     {
         // Kalite dropdown'ını doldur

@@ -527,6 +527,7 @@ public class SettingsManager1 : MonoBehaviour
     
     public void CancelKeyAssignment()
     {
+        StopAllCoroutines();
         currentKeyToChange = "";
         
         if (keyAssignmentPanel != null)

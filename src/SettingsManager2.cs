@@ -532,6 +532,7 @@ public class SettingsManager2 : MonoBehaviour
     
     public void CancelKeyAssignment()
     {
+        StopAllCoroutines();
         currentKeyToChange = "";
         
         if (keyAssignmentPanel != null)

@@ -32,12 +32,13 @@ public class GameTests
     [Fact]
     public void EscapePausesAndResumesAndClosesSubPanelsFirst()
     {
-        string[] shows = Run.Shows(Run.Example(Run.Prefs(), "Game", "key Escape", "show", "hold W", "wait 0.5",
+        string[] shows = Run.Shows(Run.Example(Run.Prefs(), "Game", "key Escape", "mouse 45 20", "show", "hold W", "wait 0.5",
             "release W", "click OpenSettings", "show", "key Escape", "show", "click OpenHowToPlay", "click CloseSubPanels",
             "show", "key Escape", "show", "key Escape", "click ResumeGame", "show"));
         Assert.Contains("  pauseMenu\n", shows[0]);
         Assert.DoesNotContain("crosshair", shows[0]);
         Assert.Contains("timeScale 0 | cursor None visible True", shows[0]);
+        Assert.Contains("look (0.00, 0.00, 1.00)", shows[0]);
         Assert.Contains("  settingsPanel\n", shows[1]);
         Assert.Contains("player (0.00, 1.00, 0.00)", shows[1]);
         Assert.DoesNotContain("settingsPanel", shows[2]);

@@ -5,7 +5,7 @@ using Xunit;
 public class SettingsAndQuestTests
 {
     const string NearlyTenMinutes = """
-        {"ints":{"LOGGED_IN":1},"floats":{"TOTAL_PLAY_TIME":599},"strings":{"NOTIFIED_QUESTS":"quest_welcome,quest_questpage"}}
+        {"ints":{"LOGGED_IN":1},"floats":{"TOTAL_PLAY_TIME":595.5},"strings":{"NOTIFIED_QUESTS":"quest_welcome,quest_questpage"}}
         """;
 
     static string[] InSettings(string prefs, params string[] commands)
@@ -19,7 +19,7 @@ public class SettingsAndQuestTests
         string prefs = Run.Prefs(NearlyTenMinutes);
         string[] shows = Run.Shows(Run.Example(prefs, "MainMenu", "wait 3.6", "click OpenQuests", "click PreviousPage",
             "show", "click NextPage", "click NextPage", "click NextPage", "show", "wait 1.6", "show", "click PreviousPage",
-            "show", "wait 3", "show"));
+            "show", "wait 3", "show", "click BackToMainMenu", "wait 10", "click OpenQuests"));
         Assert.Contains("\"Sayfa 1 / 3\"", shows[0]);
         Assert.Equal(8, shows[0].Split("<crossSprite>").Length - 1);
         Assert.Contains("\"Sayfa 3 / 3\"", shows[1]);
@@ -29,7 +29,7 @@ public class SettingsAndQuestTests
         Assert.Contains("\"Sayfa 2 / 3\"", shows[3]);
         Assert.Contains("Quest8\n      title \"⏱ Öğrenci\" color 0.6", shows[3]);
         Assert.DoesNotContain("menuNotifying", shows[4]);
-        Assert.Matches("\"TOTAL_PLAY_TIME\": 60[0-9]", File.ReadAllText(prefs));
+        Assert.Matches("\"TOTAL_PLAY_TIME\": 61[0-9]", File.ReadAllText(prefs));
     }
 
     [Fact]
