@@ -420,10 +420,10 @@ public class SettingsManager1 : MonoBehaviour
     void ToggleGameSounds()
     {
         // Tüm oyun seslerini toggle et (AudioListener volume)
-        bool currentState = AudioListener.volume == 0f;
-        AudioListener.volume = currentState ? 1f : 0f;
-        UpdateIconState(gameSoundsIcon, currentState, audioOnIcon, audioOffIcon);
-        Debug.Log($"Oyun sesleri: {(currentState ? "Açık" : "Kapalı")}");
+        bool newState = AudioListener.volume == 0f;
+        AudioListener.volume = newState ? 1f : 0f;
+        UpdateIconState(gameSoundsIcon, newState, audioOnIcon, audioOffIcon);
+        Debug.Log($"Oyun sesleri: {(newState ? "Açık" : "Kapalı")}");
     }
     #endregion
     
@@ -447,9 +447,9 @@ public class SettingsManager1 : MonoBehaviour
         
         if (targetIcon != null)
         {
-            bool currentState = targetIcon.sprite == notificationOffIcon;
-            UpdateIconState(targetIcon, currentState, notificationOnIcon, notificationOffIcon);
-            Debug.Log($"{notificationType} bildirimleri: {(currentState ? "Açık" : "Kapalı")}");
+            bool newState = targetIcon.sprite == notificationOffIcon;
+            UpdateIconState(targetIcon, newState, notificationOnIcon, notificationOffIcon);
+            Debug.Log($"{notificationType} bildirimleri: {(newState ? "Açık" : "Kapalı")}");
         }
     }
     

@@ -418,10 +418,10 @@ public class SettingsManager2 : MonoBehaviour
     
     private void ToggleGameSounds()
     {
-        bool currentVolume = AudioListener.volume > 0;
-        AudioListener.volume = currentVolume ? 0f : 1f;
-        UpdateIconState(gameSoundsIcon, !currentVolume, audioOnIcon, audioOffIcon);
-        Debug.Log($"Oyun sesleri: {(!currentVolume ? "Açık" : "Kapalı")}");
+        bool currentState = AudioListener.volume > 0;
+        AudioListener.volume = currentState ? 0f : 1f;
+        UpdateIconState(gameSoundsIcon, !currentState, audioOnIcon, audioOffIcon);
+        Debug.Log($"Oyun sesleri: {(!currentState ? "Açık" : "Kapalı")}");
     }
     
     /// <summary>
@@ -447,9 +447,9 @@ public class SettingsManager2 : MonoBehaviour
         
         if (targetIcon != null)
         {
-            bool currentState = targetIcon.sprite == notificationOffIcon;
-            UpdateIconState(targetIcon, currentState, notificationOnIcon, notificationOffIcon);
-            Debug.Log($"{notificationType} bildirimleri: {(currentState ? "Açık" : "Kapalı")}");
+            bool newState = targetIcon.sprite == notificationOffIcon;
+            UpdateIconState(targetIcon, newState, notificationOnIcon, notificationOffIcon);
+            Debug.Log($"{notificationType} bildirimleri: {(newState ? "Açık" : "Kapalı")}");
         }
     }
     
