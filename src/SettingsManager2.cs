@@ -159,7 +159,7 @@ public class SettingsManager2 : MonoBehaviour
         if (qualityDropdown != null)
         {
             qualityDropdown.ClearOptions();
-            var options = new System.Collections.Generic.List<string>(qualityLevels);
+            var options = new List<string>(qualityLevels);
             qualityDropdown.AddOptions(options);
             qualityDropdown.RefreshShownValue();
         }
