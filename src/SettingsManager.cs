@@ -265,7 +265,7 @@ public class SettingsManager : MonoBehaviour
             qualityDropdown.RefreshShownValue();
         }
 
-        // FPS limiti - FORCE LOAD
+        // FPS limiti
         int savedFPS = PlayerPrefs.GetInt(FPS_LIMIT_KEY, DEFAULT_FPS);
         
         // Eğer hiçbir şey kaydedilmemişse varsayılanı kaydet
@@ -416,7 +416,7 @@ public class SettingsManager : MonoBehaviour
             fps = Mathf.Clamp(fps, 30, 300);
             fpsLimitInput.text = fps.ToString();
             
-            // Çözüm: VSync kapatıp target frame rate ayarla
+            // VSync kapatıp target frame rate ayarla
             QualitySettings.vSyncCount = 0;
             Application.targetFrameRate = fps;
             

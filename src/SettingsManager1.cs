@@ -219,7 +219,7 @@ public class SettingsManager1 : MonoBehaviour
             qualityDropdown.RefreshShownValue();
         }
         
-        // FPS limit ayarını düzelt - varsayılan ayarlar
+        // FPS limit ayarını yükle
         int fpsLimit = PlayerPrefs.GetInt(FPS_LIMIT_KEY, DEFAULT_FPS);
         
         // FPS limit'in mantıklı bir değer olduğundan emin ol
